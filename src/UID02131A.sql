@@ -1,0 +1,40 @@
+-- Schema and seed rows of the unit conversion screen UID02131A; a new database gets them on first use.
+CREATE TABLE UOMTBLM (UOM_CODE TEXT PRIMARY KEY, UOM_NAME TEXT);
+INSERT INTO UOMTBLM VALUES ('KG', 'Kilogram'), ('G', 'Gram'), ('LB', 'Pound'), ('OZ', 'Ounce'),
+	('M', 'Metre'), ('CM', 'Centimetre'), ('IN', 'Inch'), ('FT', 'Foot'), ('L', 'Litre'), ('ML', 'Millilitre');
+
+CREATE TABLE UNITSYM (
+	UOM_FM TEXT NOT NULL, UOM_TO TEXT NOT NULL, UOM_EXG NUMERIC NOT NULL,
+	ZADD_DATE DATETIME, ZADD_USER TEXT, ZCHG_DATE DATETIME, ZCHG_USER TEXT,
+	ZSECURITY_CODE1 TEXT, ZSECURITY_CODE2 TEXT, ZSECURITY_CODE3 TEXT,
+	ZSECURITY_CODE4 TEXT, ZSECURITY_CODE5 TEXT, ZSECURITY_CODE6 TEXT, ZSECURITY_RIGHT INTEGER,
+	PRIMARY KEY (UOM_FM, UOM_TO));
+
+-- Settings read by ZZSetting: YES or NO; a setting not stored takes the caller's default.
+CREATE TABLE ZZSETTING (SET_CODE TEXT PRIMARY KEY, SET_VALUE TEXT);
+
+-- Captions of the screen's labels (ZZCaptions).
+CREATE TABLE ZZCAPTION (UID_CODE TEXT, LABEL_ID TEXT, CAPTION TEXT, PRIMARY KEY (UID_CODE, LABEL_ID));
+INSERT INTO ZZCAPTION VALUES ('UID02131A', 'UID02131A', 'Unit conversion'),
+	('UID02131A', 'lbl_UOM_FM', 'Source unit'), ('UID02131A', 'lbl_UOM_TO', 'Target unit'),
+	('UID02131A', 'lbl_UOM_EXG', 'Factor'), ('UID02131A', 'lbl_ZZLOOKUP_ANY_COLUMN', 'Any column'),
+	('UID02131A', 'lbl_UZADD_DATE', 'Added on'), ('UID02131A', 'lbl_UZADD_USER', 'Added by'),
+	('UID02131A', 'lbl_UZCHG_DATE', 'Changed on'), ('UID02131A', 'lbl_UZCHG_USER', 'Changed by'),
+	('UID02131A', 'lbl_USECURITY_RIGHT', 'Security right'), ('UID02131A', 'lbl_USTAGE_CODE', 'Stage'),
+	('UID02131A', 'lbl_XUID_CODE', 'Screen'), ('UID02131A', 'lbl_USECURITY_CODE1', 'Security code 1'),
+	('UID02131A', 'lbl_USECURITY_CODE2', 'Security code 2'), ('UID02131A', 'lbl_USECURITY_CODE3', 'Security code 3'),
+	('UID02131A', 'lbl_USECURITY_CODE4', 'Security code 4'), ('UID02131A', 'lbl_USECURITY_CODE5', 'Security code 5'),
+	('UID02131A', 'lbl_USECURITY_CODE6', 'Security code 6');
+
+-- Stored queries (ZZSQLStatement): a table and its ';'-separated columns.
+CREATE TABLE ZZQUERY (QUERY_CODE TEXT PRIMARY KEY, TABLE_NAME TEXT, COLUMN_LIST TEXT);
+INSERT INTO ZZQUERY VALUES ('QID02131A', 'UNITSYM', 'UOM_FM;UOM_TO;UOM_EXG');
+
+-- Column defaults of a screen (ZZDefault).
+CREATE TABLE ZZDEFAULT (UID_CODE TEXT, COLUMN_NAME TEXT, DEFAULT_VALUE TEXT, PRIMARY KEY (UID_CODE, COLUMN_NAME));
+INSERT INTO ZZDEFAULT VALUES ('UID02131A', 'UOM_EXG', '1');
+
+-- Custom fields of a screen (ZZCDF), placed on the form by ORDINAL; CDF_TP_CODE D is a date.
+CREATE TABLE ZZCDF (UID_CODE TEXT, CDF_CODE TEXT, CDF_TP_CODE TEXT, CDF_NAME01 TEXT, LABEL_ID TEXT,
+	CDF_LENGTH INTEGER, DECIMAL_POINT INTEGER, STATUS_CODE TEXT, COLUMN_NULLABLE TEXT, ORDINAL INTEGER,
+	PRIMARY KEY (UID_CODE, CDF_CODE));
