@@ -320,7 +320,6 @@ namespace Dot.StreamObject
 		public string CommandText { get; set; }
 		/// <summary>Most rows to read; 0 reads all.</summary>
 		public int Top { get; set; }
-		public int Count { get { return _Rows.Count; } }
 
 		public void Open()
 		{

@@ -157,6 +157,8 @@ namespace Ixlelin.Framework.UI
 		public bool NEW_LINE { get; set; }
 		public bool NEW_CELL { get; set; }
 		public bool LINE_REVEAL { get; set; }
+		/// <summary>Offers values to pick from.</summary>
+		public WebBrowser Browser { get; set; }
 
 		internal virtual string Input(string viewStatus)
 		{
@@ -168,6 +170,7 @@ namespace Ixlelin.Framework.UI
 		protected string Tag(string type, string extra)
 		{
 			return "<input type=\"" + type + "\" class=\"zzf\" name=\"" + E(Name) + "\" value=\"" + E(Text) + "\"" + extra
+				+ (Browser == null ? "" : " list=\"" + E(Name) + "_list\"")
 				+ (string.IsNullOrEmpty(OnBlurEvents) ? "" : " onblur=\"" + E(OnBlurEvents) + "\"") + ">";
 		}
 
@@ -176,14 +179,7 @@ namespace Ixlelin.Framework.UI
 
 	public class WebTextBox : AComponent
 	{
-		public WebBrowser Browser { get; set; }
 		public string UGET_CODE { get; set; }
-
-		internal override string Input(string viewStatus)
-		{
-			string input = base.Input(viewStatus);
-			return Browser == null ? input : input.Replace("<input ", "<input list=\"" + E(Name) + "_list\" ");
-		}
 	}
 
 	public class WebFloatBox : AComponent { }
@@ -459,9 +455,8 @@ namespace Ixlelin.Framework.UI
 			{
 				foreach (AComponent field in form.Objects.OrderBy(f => f.Index).Concat(form.AuthObjects))
 				{
-					WebTextBox box = field as WebTextBox;
 					if (field.STATUS_CODE == "HIDDEN") w.Write(field.Input(status));
-					else w.Write("<tr><th>" + AComponent.E(field.Caption) + "</th><td>" + field.Input(status) + (box != null && box.Browser != null ? Picker(box) : "") + "</td></tr>");
+					else w.Write("<tr><th>" + AComponent.E(field.Caption) + "</th><td>" + field.Input(status) + (field.Browser != null ? Picker(field) : "") + "</td></tr>");
 				}
 			}
 			w.Write("</table>");
@@ -475,7 +470,7 @@ namespace Ixlelin.Framework.UI
 		}
 
 		/// <summary>The values of the browser's ACTIVE_FIELD, offered to the box.</summary>
-		string Picker(WebTextBox box)
+		string Picker(AComponent box)
 		{
 			string[] field = box.Browser.ACTIVE_FIELD.Split('.');
 			return "<datalist id=\"" + AComponent.E(box.Name) + "_list\">" + string.Concat(Trans.Query("SELECT DISTINCT " + StreamContext.Quote(field[1]) + " AS V FROM " + StreamContext.Quote(field[0]) + " ORDER BY 1")
