@@ -51,7 +51,7 @@ namespace Ixlelin.Framework.UI
 	public class XStatus
 	{
 		HttpRequest _Request;
-		internal Dictionary<string, string> Values = new Dictionary<string, string>();
+		Dictionary<string, string> _Values = new Dictionary<string, string>();
 
 		public void OnInit(HttpContext objHttpContext) { _Request = objHttpContext.Request; }
 
@@ -60,9 +60,9 @@ namespace Ixlelin.Framework.UI
 			get
 			{
 				string value;
-				return Values.TryGetValue(name, out value) ? value : _Request == null ? "" : _Request[name] ?? "";
+				return _Values.TryGetValue(name, out value) ? value : _Request == null ? "" : _Request[name] ?? "";
 			}
-			set { Values[name] = value ?? ""; }
+			set { _Values[name] = value ?? ""; }
 		}
 	}
 
