@@ -146,7 +146,7 @@ namespace Ixlelin.Framework
 			if (string.IsNullOrEmpty(columns) || string.IsNullOrEmpty(text)) return;
 			IEnumerable<string> names = kind == "ZZLOOKUP_ANY_COLUMN" ? columns.Split(';') : new[] { columns };
 			List<string> terms = AttributeMappings.Where(a => names.Contains(a.ColumnName) || names.Contains(a.TableName + "." + a.ColumnName))
-				.Select(a => "instr(upper(" + StreamContext.Quote(a.ColumnName) + "), upper(" + _Trans.Param(text) + ")) > 0").ToList();
+				.Select(a => StreamContext.Contains(a.ColumnName, _Trans.Param(text))).ToList();
 			if (terms.Count > 0) _Where.Add("(" + string.Join(" OR ", terms) + ")");
 		}
 

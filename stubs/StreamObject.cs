@@ -148,6 +148,12 @@ namespace Dot.StreamObject
 			Query("DELETE FROM " + Table(entity.GetType()) + " WHERE " + KeyWhere(entity));
 		}
 
+		/// <summary>The SQL term: the column's value contains the parameter's text, whatever its case.</summary>
+		internal static string Contains(string column, string parameter)
+		{
+			return "instr(upper(" + Quote(column) + "), upper(" + parameter + ")) > 0";
+		}
+
 		internal static string Quote(string column)
 		{
 			return string.Join(".", column.Split('.').Select(p => "\"" + p.Replace("\"", "\"\"") + "\""));
@@ -288,7 +294,7 @@ namespace Dot.StreamObject
 		void Add(string column, string op, object value)
 		{
 			if (string.IsNullOrEmpty(column)) return;
-			_Terms.Add(new string[] { StreamContext.Quote(column), op });
+			_Terms.Add(new string[] { column, op });
 			_Values.Add(value);
 		}
 
@@ -298,7 +304,7 @@ namespace Dot.StreamObject
 			for (int i = 0; i < _Terms.Count; i++)
 			{
 				string name = trans.Param(_Values[i]);
-				parts.Add(_Terms[i][1] == "instr" ? "instr(upper(" + _Terms[i][0] + "), upper(" + name + ")) > 0" : _Terms[i][0] + " " + _Terms[i][1] + " " + name);
+				parts.Add(_Terms[i][1] == "instr" ? StreamContext.Contains(_Terms[i][0], name) : StreamContext.Quote(_Terms[i][0]) + " " + _Terms[i][1] + " " + name);
 			}
 			List<string> group = _Children.Select(c => c.ToSql(trans)).Where(s => s != "").ToList();
 			if (group.Count > 0) parts.Add("(" + string.Join(" OR ", group) + ")");
