@@ -1,5 +1,5 @@
 -- Schema and seed rows of the unit conversion screen UID02131A; a new database gets them on first use.
-CREATE TABLE UOMTBLM (UOM_CODE TEXT PRIMARY KEY, UOM_NAME TEXT);
+CREATE TABLE UOMTBLM (UOM_CODE TEXT PRIMARY KEY COLLATE NOCASE, UOM_NAME TEXT);
 INSERT INTO UOMTBLM VALUES ('KG', 'Kilogram'), ('G', 'Gram'), ('LB', 'Pound'), ('OZ', 'Ounce'),
 	('M', 'Metre'), ('CM', 'Centimetre'), ('IN', 'Inch'), ('FT', 'Foot'), ('L', 'Litre'), ('ML', 'Millilitre');
 

@@ -101,6 +101,7 @@ public class UID02131ATests
 		Assert.Equal("0", Sql("SELECT COUNT(*) FROM UNITSYM"));
 		Add("KG", "G", "1000");
 		Assert.Contains("UOM_FM: DataExist KG", Add("KG", "G", "5"));
+		Assert.Contains("UOM_FM: DataExist KG", Add("kg", "g", "5"));
 		Assert.Equal("1000", Sql("SELECT UOM_EXG FROM UNITSYM"));
 	}
 
