@@ -166,7 +166,7 @@ namespace Ixlelin.UserPanel
 			
 			QueryRows _Qd = new QueryRows(Trans);
 			_Qd.CommandText = _QLite.SQLStatement;
-			_Qd.Top = 10;
+			_Qd.Top = objEventArgs.Top;
 			_Qd.Open();
 			
 			Wxf		_Wxf = new Wxf();
@@ -321,7 +321,6 @@ ZZTrace.Debug(ZFILE_NAME,"...123456...[" + _DataRetrieve.Count);
 			} else {
 			
 				UNITSYMEntity _Data=_DataRetrieve[0];
-				ZZTrace.IXLELIN_DEBUG_LOG = true;
 
 				_Entity.UOM_FM = _Data.UOM_FM ;
 				_Entity.UOM_TO = _Data.UOM_TO ;

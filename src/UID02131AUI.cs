@@ -76,7 +76,7 @@ namespace Ixlelin.UserPanel
 					_XEventArgs.Data["LOOKUP_DATA"] = _UID02131AV.ZZLookup;
 					_XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "UOM_FM";
 					_UID02131AV.ZZPanels["UID02131A","lookup"] = _UID02131AV.ZZLookup;
-					_UID02131AV.ZZPanels["UID02131A","column"] = _UID02131AV.ZZLookup;
+					_UID02131AV.ZZPanels["UID02131A","column"] = "UOM_FM";
 				}
 			} 
 			else if (cDefined_Code == "PICKUP") 

@@ -371,11 +371,11 @@ namespace Ixlelin.UserPanel
                 {
                     _AComponent = new WebDateBox();
                 }
-                else if (vContext.getValue("CDF_CODE") == "L")
+                else if (vContext.getValue("CDF_TP_CODE") == "L")
                 {
                     _AComponent = new WebCheckBox();
                 }
-                else if (vContext.getValue("CDF_CODE") == "N")
+                else if (vContext.getValue("CDF_TP_CODE") == "N")
                 {
                     _AComponent = new WebFloatBox();
                 }

@@ -192,6 +192,11 @@ public class UID02131ATests
 		Assert.Equal("LB>OZ", Pair(page));
 		Assert.Contains("name=\"ZZLookup\" value=\"oz\"", page);
 		Assert.Equal("S1", Form(page)["ZZVIEW_STAGEU_CODE"]);
+		// A search with no column chosen looks in UOM_FM; the tab brings the list back filtered the same way.
+		form = Form(Post("ZZEventArgs", "RETRIEVE;LOOKUP", "ZZEventStatus", "VIEW", "ZZLookup", "LB", "Txt_Quick_Field", ""));
+		form["ZZEventArgs"] = "RETRIEVE;ACTIVETAB";
+		form.Remove("ZZLiveBlock");
+		Assert.Single(Regex.Matches(Run("ADMIN", form.SelectMany(f => new[] { f.Key, f.Value }).ToArray()), "RETRIEVE;PICKUP"));
 	}
 
 	[Fact]
@@ -241,6 +246,11 @@ public class UID02131ATests
 		Assert.Equal("2.2", found.Wxf.Rows[0].getValue("UOM_EXG"));
 		args.Data["V1"] = "K' OR '1'='1";
 		Assert.Empty(model.Search(args, new UID02131AE()).Wxf.Rows);
+		string[] units = { "CM", "FT", "G", "IN", "L", "M", "ML", "OZ", "KG" };
+		for (int i = 0; i < 8; i++) Add(units[i], units[i + 1], "2");
+		args.Top = 20;
+		args.Data["V1"] = args.Data["V2"] = "";
+		Assert.Equal(11, model.Search(args, new UID02131AE()).Wxf.Rows.Count);
 	}
 
 	[Fact]
